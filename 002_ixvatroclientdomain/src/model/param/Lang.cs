@@ -1,0 +1,9 @@
+namespace ixvatro.client.domain.model.param
+{
+    public enum Lang
+    {
+        zh,
+        tw,
+        en
+    }
+}

@@ -1,0 +1,14 @@
+namespace ixvatro.client.domain.model.param
+{
+    public enum OrderBy
+    {
+        name,
+        type,
+        size,
+        updateTime,
+        createTime,
+        account,
+        disk
+
+    }
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.IO;
+using System.Windows.Forms;
+using System.Security.Cryptography;
+using ixvatro.commons;
+using NLog;
+using Newtonsoft.Json.Linq;
+
+namespace ixvatro.autoupdate
+{
+    public class AutoUpdateHelper
+    {
+        private static readonly NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
+        /// <summary>
+        /// 传入服务器变量
+        /// </summary>
+        private UpdateInfo updateInfo;
+        private string baseUrl;
+        public AutoUpdateHelper()
+        {
+            string domain = Program.AppConfig.ServerName;
+            if (Program.AppConfig.EnabledHttps)
+            {
+                this.baseUrl = "https://" + domain;
+            }
+            else
+            {
+                this.baseUrl = "http://" + domain;
+            }
+        }
+        public string BaseUrl
+        {
+            get { return this.baseUrl; }
+        }
+        public UpdateInfo UpdateInfo
+        {
+            get { return updateInfo; }
+        }
+        public static async Task<bool> CheckServerName(string serverName, bool enableHttps)
+        {
+            try
+            {
+                Uri updateUri = null;
+                if (enableHttps)
+                {
+                    updateUri = new Uri("https://" + serverName + "/version");
+                }
+                else
+                {
+                    updateUri = new Uri("http://" + serverName + "/version");
+                }
+                using (var httpClient = new HttpClient())
+                {
+                   
+                    var encodedJsonString = await httpClient.GetStringAsync(updateUri);
+                    var statuCode = JObject.Parse(encodedJsonString)["statusCode"].ToString();
+                    return statuCode == "OK";
+                }
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "检查服务器连接出错！");
+                return false;
+            }
+        }
+        public async Task<bool> Check()
+        {
+            bool result = false;
+            try
+            {
+                string updateUri = $"{BaseUrl}{Program.AppConfig.UpdateUri}";
+                logger.Debug("系统检测开始, 配置清单文件地址："+ updateUri);
+                var httpClient = new HttpClient
+                {
+                    Timeout = TimeSpan.FromSeconds(2)
+                };
+                var encodedXmlString = await httpClient.GetStringAsync(updateUri);
+                if (!string.IsNullOrEmpty(encodedXmlString))
+                {
+                    updateInfo = UpdateInfo.Load(encodedXmlString);
+                    Version applicationVersion = new Version(Application.ProductVersion);
+                    if (new Version(this.UpdateInfo.Version) > applicationVersion && this.updateInfo.Size > 0
+                        && !string.IsNullOrEmpty(this.updateInfo.Checksum))
+                    {
+                        result = true;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "系统升级失败, 下载文件时出现以下异常！");
+            }
+            return result;
+        }
+
+        public void DownLoadPackage(string updateFile, System.ComponentModel.BackgroundWorker worker) 
+        {
+            string url = $"{BaseUrl}{this.UpdateInfo.DownloadURL}";
+            HttpDownload.DownloadFile(updateFile, this.UpdateInfo.Size, new Uri(url), worker);
+        }
+
+        public string LocalTempFile()
+        {
+            string extension = Path.GetExtension(this.UpdateInfo.DownloadURL);
+            string localTempFile = Path.Combine(
+                Environment.CurrentDirectory,
+                "Upgrade-" + Guid.NewGuid().ToString() + extension
+                );
+            return localTempFile;
+        }
+
+        public void KillMainProcess() 
+        {
+            string processName = "synclientmain.exe";
+            try
+            {
+                var downloadProcess = Process.GetProcessesByName(processName);
+                if (downloadProcess.Any())
+                {
+                    downloadProcess[0].Kill();
+                }
+            }
+            catch (Exception ex) 
+            {
+                logger.Warn($"关闭应用程序进程: {processName} 失败, 请手动关闭当前应用程序." + Environment.NewLine + ex.Message);
+            }
+        }
+    }
+}

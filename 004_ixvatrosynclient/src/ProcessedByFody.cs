@@ -1,0 +1,8 @@
+/// <summary>
+/// Compile-time constants holding the Fody and Costura version strings.
+/// </summary>
+internal class ProcessedByFody
+{
+    internal const string FodyVersion = "6.0.0.0";
+    internal const string Costura = "4.1.0.0";
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using ixvatro.component.model;
+
+namespace ixvatro.synclient.component
+{
+    public class CreateLocalFolderCommand : BaseCommand
+    {
+        public CreateLocalFolderCommand(SyncItem syncData, SyncTask syncTask) : base(syncData, syncTask)
+        {
+        }
+
+        public override void Exectue()
+        {
+            try
+            {
+                base.Exectue();
+                // Only items in Wait run; Start is set first so a repeat call skips the item.
+                if (SyncData.Stage == ExecStage.Wait)
+                {
+                    SyncData.Stage = ExecStage.Start;
+                    var localFolder = SyncData.LocalFolderInfo;
+                    var cloudFolder = SyncData.CloudFolderInfo;
+                    var folder = new DirectoryInfo(SyncData.FullName);
+                    // If the folder already exists nothing is saved and the stage stays Start.
+                    if (!folder.Exists)
+                    {
+                        folder.Create();
+                        SyncData.Size = 0;
+                        localFolder.FullPath = folder.FullName;
+                        localFolder.Size = SyncData.Size;
+                        // Read after Create so the stored time is the new folder's, as a Unix
+                        // timestamp.
+                        localFolder.LastWriteTime = UnixTimestamp.ToTimestamp(folder.LastWriteTime);
+                        localFolder.Save();
+                        cloudFolder.Save();
+                        SyncData.Stage = ExecStage.OK;
+                        SyncData.Progress = 1;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                SyncData.Stage = ExecStage.Error;
+                SyncData.Message = "创建本地目录失败！" + SyncData.SyncPath;
+                TaskInfo.Save();
+                logger.Error(ex, SyncData.Message);
+            }
+        }
+    }
+}
