@@ -514,10 +514,10 @@ namespace ixvatro.client.domain.service
 
         public SimpleEntDTO GetEnterpriseInfo()
         {
-            var request = RequestBuilder.GetRequest(UserUrl.GetEnterpriseInfo);
             var param = new parameter.LogonParam();
             param.ClientTime = DateTime.Now;
-            request.AddJsonBody(param);
+            // A GET request cannot carry a body, so the parameter goes in a POST envelope.
+            var request = RequestBuilder.PostRequest(UserUrl.GetEnterpriseInfo, param);
             var resp = Execute<SimpleEntDTO>(request, 1000 * 60);
             return resp;
         }
