@@ -60,7 +60,7 @@ namespace ixvatro.autoupdate
                             totalBytesDownloaded += readLen;
                             if (worker != null)
                             {
-                                worker.ReportProgress(Calc(totalBytesDownloaded, size));  //更新进度的方法，是通过backgroundWorker线程
+                                worker.ReportProgress(Calc(totalBytesDownloaded, size), $"{totalBytesDownloaded}/{size}");  //更新进度的方法，是通过backgroundWorker线程; UserState 是已下载/总字节数
                             }
                         }
                     }

@@ -7,7 +7,7 @@ namespace ixvatro.autoupdate.ui
 {
     public partial class FormAutoUpdate : System.Windows.Forms.Form
     {
-        private UpdateManager autoupdate;
+        private AutoUpdateHelper autoupdate;
         private string updateFile;
         static readonly Logger logger = LogManager.GetCurrentClassLogger();
 
@@ -15,7 +15,7 @@ namespace ixvatro.autoupdate.ui
         public FormAutoUpdate()
         {
             InitializeComponent();
-            autoupdate = new UpdateManager();
+            autoupdate = new AutoUpdateHelper();
         }
 
 
@@ -67,7 +67,7 @@ namespace ixvatro.autoupdate.ui
             // Lets the label repaint before the check starts.
             Application.DoEvents();
 
-            if (await autoupdate.CheckVersion())
+            if (await autoupdate.Check())
             {
                 BackgroundWorker worker = new BackgroundWorker();
                 worker.WorkerReportsProgress = true;
@@ -96,8 +96,7 @@ namespace ixvatro.autoupdate.ui
         private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             ChangeProgress(e.ProgressPercentage);
-            // Every ReportProgress call from the download must pass a non-null UserState, or this
-            // line throws.
+            // HttpDownload passes the bytes so far and the size as the UserState text.
             ChangeGetBytes(e.UserState.ToString());
         }
 
