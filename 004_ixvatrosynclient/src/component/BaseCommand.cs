@@ -95,7 +95,7 @@ namespace ixvatro.synclient.component
         {
             // Only the conflict case is handled here. Returning does not stop an override, so
             // derived commands check Stage afterwards, and a conflicted item never passes their
-            // None check.
+            // New check.
             if (SyncData.Stage == ExecStage.Conflict)
             {
                 SyncData.Message = "本地文件和云端文件冲突，需要手动解决冲突！";

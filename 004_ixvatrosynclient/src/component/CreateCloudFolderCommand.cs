@@ -1,7 +1,5 @@
 using System;
-using ixvatro.client.domain.file;
 using ixvatro.client.domain.model.dto;
-using ixvatro.component.model;
 
 namespace ixvatro.synclient.component
 {
@@ -18,7 +16,7 @@ namespace ixvatro.synclient.component
             base.Exectue();
             try
             {
-                if (SyncData.Stage == ExecStage.Wait)
+                if (SyncData.Stage == ExecStage.New)
                 {
                     SyncData.Stage = ExecStage.Start;
                     var localFolder = SyncData.LocalFolderInfo;
@@ -52,8 +50,8 @@ namespace ixvatro.synclient.component
                     SyncData.CloudSize = cloudFolder.size;
                     SyncData.CloudLastModified = UnixTimestamp.ToDateTime(cloudFolder.lastModified);
                     localFolder.Save();
-                    // The cloud record is stored only for Merge tasks.
-                    if (TaskInfo.SyncType == SyncType.Merge) cloudFolder.Save();
+                    // The cloud record is stored only for Sync tasks.
+                    if (TaskInfo.SyncType == SyncType.Sync) cloudFolder.Save();
                     SyncData.Stage = ExecStage.OK;
                     SyncData.Progress = 1;
                 }

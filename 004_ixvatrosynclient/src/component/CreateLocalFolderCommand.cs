@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ixvatro.component.model;
 
 namespace ixvatro.synclient.component
 {
@@ -15,8 +14,8 @@ namespace ixvatro.synclient.component
             try
             {
                 base.Exectue();
-                // Only items in Wait run; Start is set first so a repeat call skips the item.
-                if (SyncData.Stage == ExecStage.Wait)
+                // Only items in New run; Start is set first so a repeat call skips the item.
+                if (SyncData.Stage == ExecStage.New)
                 {
                     SyncData.Stage = ExecStage.Start;
                     var localFolder = SyncData.LocalFolderInfo;

@@ -24,9 +24,9 @@ namespace ixvatro.synclient.component
                 //首先调用base方法进行冲突判断
                 base.Exectue();
                 //如果不是冲突状态
-                if (SyncData.Stage == ExecStage.None)
+                if (SyncData.Stage == ExecStage.New)
                 {
-                    // Only items still at None run, so conflicts and items already started or
+                    // Only items still at New run, so conflicts and items already started or
                     // finished are skipped.
                     SyncData.Stage = ExecStage.Start;
                     LocalFile localFile = SyncData.LocalFileInfo;

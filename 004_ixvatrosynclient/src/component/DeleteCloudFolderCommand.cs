@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using ixvatro.component.model;
 
 namespace ixvatro.synclient.component
 {
@@ -15,7 +14,7 @@ namespace ixvatro.synclient.component
             try
             {
                 base.Exectue();
-                if (SyncData.Stage == ExecStage.Wait)
+                if (SyncData.Stage == ExecStage.New)
                 {
                     SyncData.Stage = ExecStage.Start;
                     var localFolder = SyncData.LocalFolderInfo;

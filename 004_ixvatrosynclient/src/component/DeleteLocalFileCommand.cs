@@ -25,7 +25,7 @@ namespace ixvatro.synclient.component
                 //首先调用base方法进行冲突判断
                 base.Exectue();
                 //如果不是冲突状态
-                if (SyncData.Stage == ExecStage.None)
+                if (SyncData.Stage == ExecStage.New)
                 {
                     SyncData.Stage = ExecStage.Start;
 

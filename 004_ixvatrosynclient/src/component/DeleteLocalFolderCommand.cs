@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using ixvatro.component.model;
 
 namespace ixvatro.synclient.component
 {
@@ -16,7 +15,7 @@ namespace ixvatro.synclient.component
             try
             {
                 base.Exectue();
-                if (SyncData.Stage == ExecStage.Wait)
+                if (SyncData.Stage == ExecStage.New)
                 {
                     SyncData.Stage = ExecStage.Start;
                     var localFolder = SyncData.LocalFolderInfo;

@@ -189,9 +189,9 @@ namespace ixvatro.synclient.component
                 localFile = SyncData.LocalFileInfo;
                 cloudFile = SyncData.CloudFileInfo;
 
-                // Start is accepted as well as None, so an item interrupted mid-download runs
+                // Start is accepted as well as New, so an item interrupted mid-download runs
                 // again. Items at Error, OK or Conflict are skipped.
-                if (SyncData.Stage == ExecStage.None || SyncData.Stage == ExecStage.Start)
+                if (SyncData.Stage == ExecStage.New || SyncData.Stage == ExecStage.Start)
                 {
                     SyncData.Stage = ExecStage.Start;
                     
@@ -283,7 +283,7 @@ namespace ixvatro.synclient.component
             catch (RestException re)
             {
                 // The server's error code is turned into a readable message.
-                string message = ErrorCode.GetErrorMessage(re.Code);
+                string message = ErrorMessage.GetMessage(re.Code);
                 SyncData.Stage = ExecStage.Error;
                 SyncData.Message = message;                
                 logger.Error(re, SyncData.Message);

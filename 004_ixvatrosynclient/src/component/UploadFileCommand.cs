@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Diagnostics;
 using System.Linq;
-using ixvatro.synclient.cache;
 using ixvatro.client.domain.service;
 using ixvatro.client.winform.component;
 using System.Threading;
@@ -475,7 +474,7 @@ namespace ixvatro.synclient.component
             }
             catch (RestException restEx)
             {
-                var msg = ixvatro.client.domain.status.ErrorCode.GetErrorMessage(restEx.Code);
+                var msg = ErrorMessage.GetMessage(restEx.Code);
                 SyncData.Stage = ExecStage.Error;
                 SyncData.Message = msg;
                 logger.Error(restEx, SyncData.Message);
