@@ -141,7 +141,7 @@ namespace ixvatro.Tests
             Assert.Equal("copy.txt", instant.name);
 
             var big = new byte[5 * 1024 * 1024];
-            new Random(1).NextBytes(big);
+            new Random(11).NextBytes(big);
             var check = svc.UploadCheck("", folder, Type, "big.bin", big.Length, DateTime.Now, Md5(big), "Section");
             Assert.Equal(0, check.fileId);
             var first = big.Take(4 * 1024 * 1024).ToArray();

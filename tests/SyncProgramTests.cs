@@ -75,6 +75,18 @@ namespace ixvatro.Tests
         }
 
         [Fact]
+        public void BackupTakesOnlyLocalChanges()
+        {
+            var backup = NewTask(SyncType.Backup);
+            Write(backup, "a/up.txt", Bytes(10));
+            var bytes = Bytes(40, 4);
+            svc.UploadSingle("", cloudFolderId, "cloud.txt", bytes.Length, DateTime.Now, MD5Util.ComputeMD5(bytes), bytes, FileType.PersonalFile);
+            Pass(backup);
+            Assert.Equal(MD5Util.ComputeMD5(Bytes(10)), CloudFile("a/up.txt").md5);
+            Assert.False(File.Exists(Path.Combine(backup.LocalPath, "cloud.txt")));
+        }
+
+        [Fact]
         public void BothSidesChangedIsAConflict()
         {
             var one = FirstPass();

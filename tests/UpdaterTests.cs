@@ -116,6 +116,15 @@ namespace ixvatro.Tests
         }
 
         [Fact]
+        public void UpdateWindowWithoutNewerVersionCloses()
+        {
+            OfferUpdate("0.0.0.1");
+            typeof(FormSetupIP).Assembly.GetType("ixvatro.autoupdate.Program").GetField("AppConfig").SetValue(null, Config(TestServer.Address));
+            Application.Run(new FormAutoUpdate());
+            Assert.Empty(Directory.GetFiles(dir, "Upgrade-*"));
+        }
+
+        [Fact]
         public void ConfigTemplateSavesAndLoads()
         {
             ConfigEntity.GenerateTempl();
