@@ -143,8 +143,8 @@ namespace SyncServer
                     case "/os/java/sc/folders":
                         return new { files = Children(FindFolder(long.Parse(request.QueryString["fileid"]))).Where(x => x.Folder).Select(ToJson) };
                     case "/os/java/sc/file": return ToJson(Find(long.Parse(request.QueryString["fileid"])));
-                    case "/os/java/sc/user/current": return CurrentUser();
-                    case "/os/java/sc/entinfo": return new { entId = 1, entName = Settings.Enterprise, logo = "", txtLogo = true };
+                    case "/os/java/sc/user/current":
+                        return new { userId = 1, entId = 1, userName = Settings.Account, realName = Settings.UserName, userType = 1, diskEnabled = true };
                 }
                 if (path.StartsWith("/download/file/"))
                 {
@@ -199,7 +199,6 @@ namespace SyncServer
                         throw new ServerError("errorFileNotFound");
                     }
                     return ToJson(AddFile(data, stored));
-                case "/os/java/sc/user/current": return CurrentUser();
                 case "/os/java/sc/entinfo": return new { entId = 1, entName = Settings.Enterprise, logo = "", txtLogo = true };
                 case "/upload/newemptyfile": return ToJson(AddFile(data, new byte[0]));
                 case "/upload/check":
@@ -271,10 +270,6 @@ namespace SyncServer
             return new { ut = token, userId = "1", entId = "1", account = Settings.Account, areaId = "0", areaName = "", userType = 1 };
         }
 
-        private object CurrentUser()
-        {
-            return new { userId = 1, entId = 1, userName = Settings.Account, realName = Settings.UserName, userType = 1, diskEnabled = true };
-        }
 
         private string Decrypt(JObject data, string name)
         {
