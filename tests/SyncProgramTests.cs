@@ -75,6 +75,15 @@ namespace ixvatro.Tests
         }
 
         [Fact]
+        public void TheDatabaseOutlivesItsCheckpoint()
+        {
+            // More than the 1000 log pages after which LiteDB checkpoints.
+            var task = NewTask();
+            for (int i = 1; i <= 2000; i++) new SyncItem { Id = i, TaskId = task.Id, SyncPath = "f" + i }.Save();
+            Assert.Equal(2000, MyCache.GetLocalDB(task).GetCollection<SyncItem>().Count());
+        }
+
+        [Fact]
         public void BackupTakesOnlyLocalChanges()
         {
             var backup = NewTask(SyncType.Backup);

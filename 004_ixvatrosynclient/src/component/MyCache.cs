@@ -20,7 +20,9 @@ namespace ixvatro.synclient.component
                 if (!databases.TryGetValue(folder, out LiteDatabase db))
                 {
                     Directory.CreateDirectory(folder);
-                    db = new LiteDatabase(Path.Combine(folder, "sync.db"));
+                    // Under Mono LiteDB's own reading streams miss its writer's last page and its checkpoint fails: one stream a file.
+                    db = new LiteDatabase(new FileStream(Path.Combine(folder, "sync.db"), FileMode.OpenOrCreate),
+                        null, new FileStream(Path.Combine(folder, "sync-log.db"), FileMode.OpenOrCreate));
                     databases[folder] = db;
                 }
                 taskDatabases[task.Id] = db;
