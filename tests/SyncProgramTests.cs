@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ixvatro.client.domain.model.dto;
 using ixvatro.client.winform.component;
+using ixvatro.synclient;
 using ixvatro.synclient.component;
 using Xunit;
 
@@ -72,6 +74,29 @@ namespace ixvatro.Tests
             // Nothing changed: only the folders holding files stand, with no command of their own.
             Pass(one);
             Assert.All(one.SubSyncItems, x => Assert.Equal(CommandType.SubFileChanged, x.CmdType));
+        }
+
+        [Fact]
+        public void CancelRunsNoFurtherItem()
+        {
+            var task = NewTask();
+            Write(task, "gone.txt", Bytes(10));
+            Pass(task);
+            File.Delete(Path.Combine(task.LocalPath, "gone.txt"));
+            Write(task, "n/new.txt", Bytes(20, 2));
+
+            // Analysis lines start with a space; the first item's line is the folder n/.
+            var cancel = new CancellationTokenSource();
+            task.CancelToken = cancel.Token;
+            Program.SyncAsync(task, x => { if (!x.StartsWith(" ")) cancel.Cancel(); }).Wait();
+            Assert.True(CloudFolderExists("n"));
+            Assert.NotNull(CloudFile("gone.txt"));
+            Assert.Null(CloudFile("n/new.txt"));
+
+            task.CancelToken = default;
+            Pass(task);
+            Assert.Null(CloudFile("gone.txt"));
+            Assert.NotNull(CloudFile("n/new.txt"));
         }
 
         [Fact]

@@ -76,7 +76,8 @@ namespace ixvatro.synclient
         }
 
         /// <summary>
-        /// One pass: the analysis, then each item's command, folders by depth first, then files.
+        /// One pass: the analysis, then each item's command, folders by depth first, then files,
+        /// until the task is cancelled.
         /// </summary>
         public static async Task SyncAsync(SyncTask task, Action<string> showMessage)
         {
@@ -86,7 +87,7 @@ namespace ixvatro.synclient
             task.SubSyncItems = analyzer.SubSyncItems;
             var items = task.SubSyncItems.Where(x => x.EntityType == EntityType.Folder).OrderBy(x => x.PathDepth)
                 .Concat(task.SubSyncItems.Where(x => x.EntityType == EntityType.File)).ToList();
-            foreach (SyncItem item in items)
+            foreach (SyncItem item in items.TakeWhile(x => !task.CancelToken.IsCancellationRequested))
             {
                 CommandFactory.Build(item, task).Exectue();
                 showMessage($"{item.CmdType} {item.SyncPath} {item.Stage} {item.Message}");
