@@ -458,6 +458,7 @@ namespace SyncServer
                 {
                     ["folderId"] = long.Parse(headers["X-Pelrafen-FolderId"]),
                     ["name"] = Encoding.UTF8.GetString(Convert.FromBase64String(headers["X-Pelrafen-Name"])),
+                    ["lastModified"] = headers["X-Pelrafen-LastModified"],
                     ["ignoreSame"] = bool.Parse(headers["X-Pelrafen-IgnoreSame"] ?? "false"),
                     ["autoRename"] = bool.Parse(headers["X-Pelrafen-AutoRename"] ?? "false")
                 };
