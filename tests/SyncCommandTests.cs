@@ -57,6 +57,15 @@ namespace ixvatro.Tests
                 Assert.True(string.IsNullOrEmpty(item.UploadId));
             }
 
+            // A session that holds the whole file already, whose size is no multiple of a block.
+            var resumed = Bytes(65 * MB, 65);
+            string resumedFile = Write(up, "resumed.bin", resumed);
+            string uploadId = svc.QuickCheck("", cloudFolderId, FileType.PersonalFile, "resumed.bin", resumed.Length, MD5Util.ComputeQMD5(resumedFile)).UploadId;
+            svc.UploadSection(uploadId, 0, resumed.Length, MD5Util.ComputeMD5(resumed), resumed.Length, resumed);
+            Analyze(up).Single(x => x.SyncPath == "resumed.bin").UploadId = uploadId;
+            Assert.Equal(ExecStage.OK, Run(up, "resumed.bin").Stage);
+            Assert.Equal(MD5Util.ComputeMD5(resumed), CloudFile("resumed.bin").md5);
+
             var down = NewTask();
             string kept = Write(down, "tiny.txt", Bytes(5000, 5000));
             File.SetLastWriteTime(kept, new DateTime(2020, 1, 1));
@@ -70,6 +79,7 @@ namespace ixvatro.Tests
                 Assert.True(HasRows(down, file.Key));
             }
             Assert.Equal(new DateTime(2020, 1, 1), File.GetLastWriteTime(kept));
+            Assert.Equal(MD5Util.ComputeMD5(Bytes(MB, MB)), MyCache.GetLocalDB(down).GetCollection<LocalFile>().FindOne(x => x.SyncPath == "small.bin").MD5);
             Assert.False(File.Exists(differing + ".cache"));
         }
 
@@ -90,6 +100,7 @@ namespace ixvatro.Tests
             Directory.Delete(Path.Combine(task.LocalPath, "d"), true);
             svc.DeleteFolder(svc.GetSubFolder(cloudFolderId, FileType.PersonalFile).files.Single(x => x.name == "e").fileId, 1, FileType.PersonalFile);
             svc.CreateFolder(cloudFolderId, "n", FileType.PersonalFile);
+            svc.CreateFolder(cloudFolderId, "m", FileType.PersonalFile);
             var items = Analyze(task);
 
             Assert.Equal(CommandType.DeleteCloudFile, Run(task, "g.txt").CmdType);
@@ -103,6 +114,9 @@ namespace ixvatro.Tests
             Assert.False(Directory.Exists(Path.Combine(task.LocalPath, "e")));
             Assert.Equal(CommandType.CreateLocalFolder, Run(task, "n/").CmdType);
             Assert.True(Directory.Exists(Path.Combine(task.LocalPath, "n")));
+            // A folder made locally since the analysis is kept, and its item ends.
+            Directory.CreateDirectory(Path.Combine(task.LocalPath, "m"));
+            Assert.Equal(CommandType.CreateLocalFolder, Run(task, "m/").CmdType);
             Assert.All(items.Where(x => x.CmdType != CommandType.SubFileChanged && !x.SyncPath.StartsWith("d/")), x => Assert.Equal(ExecStage.OK, x.Stage));
         }
 

@@ -71,9 +71,9 @@ namespace ixvatro.Tests
             Assert.False(File.Exists(Path.Combine(one.LocalPath, "e.txt")));
             AssertSameTree(one, two);
 
-            // Nothing changed: only the folders holding files stand, with no command of their own.
+            // Nothing changed: no item stands.
             Pass(one);
-            Assert.All(one.SubSyncItems, x => Assert.Equal(CommandType.SubFileChanged, x.CmdType));
+            Assert.Empty(one.SubSyncItems);
         }
 
         [Fact]

@@ -605,8 +605,7 @@ namespace ixvatro.synclient.component
         /// <summary>
         /// Links each file to its direct parent folder and adds the file's size and cloud size to
         /// it. Every file is counted, including NoChange ones, so folder sizes include unchanged
-        /// content. A NoChange folder holding any file becomes SubFileChanged, whatever the file's
-        /// own CmdType.
+        /// content. A NoChange folder holding a changed file becomes SubFileChanged.
         /// </summary>
         private void FindParentSyncItem(Dictionary<string, SyncItem> allFolderDict, List<SyncItem> allSyncFiles)
         {
@@ -625,7 +624,7 @@ namespace ixvatro.synclient.component
                     syncFile.ParentId = syncFolder.Id;
                     syncFolder.Size += syncFile.Size;//merge文件大小
                     syncFolder.CloudSize += syncFile.CloudSize;
-                    if (syncFolder.CmdType == CommandType.NoChange)
+                    if (syncFolder.CmdType == CommandType.NoChange && syncFile.CmdType != CommandType.NoChange)
                     {
                         syncFolder.CmdType = CommandType.SubFileChanged;
                     }

@@ -21,21 +21,21 @@ namespace ixvatro.synclient.component
                     var localFolder = SyncData.LocalFolderInfo;
                     var cloudFolder = SyncData.CloudFolderInfo;
                     var folder = new DirectoryInfo(SyncData.FullName);
-                    // If the folder already exists nothing is saved and the stage stays Start.
+                    // A folder that already exists is kept, and its records are saved as well.
                     if (!folder.Exists)
                     {
                         folder.Create();
-                        SyncData.Size = 0;
-                        localFolder.FullPath = folder.FullName;
-                        localFolder.Size = SyncData.Size;
-                        // Read after Create so the stored time is the new folder's, as a Unix
-                        // timestamp.
-                        localFolder.LastWriteTime = UnixTimestamp.ToTimestamp(folder.LastWriteTime);
-                        localFolder.Save();
-                        cloudFolder.Save();
-                        SyncData.Stage = ExecStage.OK;
-                        SyncData.Progress = 1;
                     }
+                    SyncData.Size = 0;
+                    localFolder.FullPath = folder.FullName;
+                    localFolder.Size = SyncData.Size;
+                    // Read after Create so the stored time is the folder's as it is now, as a Unix
+                    // timestamp.
+                    localFolder.LastWriteTime = UnixTimestamp.ToTimestamp(folder.LastWriteTime);
+                    localFolder.Save();
+                    cloudFolder.Save();
+                    SyncData.Stage = ExecStage.OK;
+                    SyncData.Progress = 1;
                 }
             }
             catch (Exception ex)

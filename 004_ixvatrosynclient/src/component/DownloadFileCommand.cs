@@ -70,6 +70,7 @@ namespace ixvatro.synclient.component
                     var md5 = MD5Util.ComputeMD5(fileInfo);
                     if (fileSize == cloudFile.size && md5 == cloudFile.md5)
                     {
+                        localFile.MD5 = md5;
                         SyncData.Stage = ExecStage.OK;
                     }
                     else

@@ -56,6 +56,7 @@ namespace ixvatro.synclient.component
                 localFile.MD5 = string.Empty;
                 localFile.QMD5 = string.Empty;
             }
+            SyncData.Size = localFile.Size;
             // An empty file has no bytes to send, so the server creates it with a single call.
             if (localFile.Size == 0)
             {
@@ -108,8 +109,7 @@ namespace ixvatro.synclient.component
                 UpdateCloudFileInfo(fileDTO);
                 return;
             }
-            // This range test reads SyncData.Size, whereas the branches above test localFile.Size.
-            if (SyncData.Size > blockSize && SyncData.Size <= singleMaxSize)
+            if (localFile.Size > blockSize && localFile.Size <= singleMaxSize)
             {
                 if (TaskInfo.CancelToken.IsCancellationRequested)
                 {
@@ -289,15 +289,16 @@ namespace ixvatro.synclient.component
                 TaskInfo.PauseEvent.WaitOne();
                 // This loop hashes the part already uploaded. With blockSize B and
                 // TransmittedBytes 2B, the first two blocks are hashed, and the third read
-                // (position 3B) breaks. With TransmittedBytes 0 nothing is hashed. Assumes
-                // TransmittedBytes is a multiple of blockSize.
-                while (fs.Read(bytes, 0, blockSize) > 0)
+                // (position 3B) breaks. With TransmittedBytes 0 nothing is hashed. A short last
+                // block is hashed only as far as it was read.
+                int read;
+                while ((read = fs.Read(bytes, 0, blockSize)) > 0)
                 {
                     if (fs.Position > SyncData.TransmittedBytes)
                     {
                         break;
                     }
-                    md5Calculator.TransformBlock(bytes);
+                    md5Calculator.TransformBlock(read == blockSize ? bytes : bytes.Take(read).ToArray());
                 }
                 // The loop above read one block past the offset, so the stream is moved back to
                 // it.
