@@ -175,7 +175,7 @@ namespace ixvatro.Tests
             svc.DownloadFile(check.URL, local);
             Assert.Equal(bytes, File.ReadAllBytes(local));
             File.Delete(local);
-            Assert.Equal("2345", Encoding.UTF8.GetString(svc.DownloadBlock(check.URL, bytes.Length, 2, 3)));
+            Assert.Equal("234", Encoding.UTF8.GetString(svc.DownloadBlock(check.URL, bytes.Length, 2, 3)));
             Assert.Equal("cdef", Encoding.UTF8.GetString(svc.DownloadBlock(check.URL, bytes.Length, 12, 10)));
             Assert.Equal("errorFileNotFound", Assert.Throws<RestException>(() => svc.DownloadCheck(987654, Type)).Code);
         }

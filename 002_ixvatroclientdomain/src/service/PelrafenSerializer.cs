@@ -25,6 +25,8 @@ namespace ixvatro.client.domain.service
                 TraceWriter = nLogTraceWriter,
                 DefaultValueHandling = DefaultValueHandling.Ignore,
                 NullValueHandling = NullValueHandling.Ignore,
+                // The format ends in a literal Z, so times are turned to UTC before they are written.
+                DateTimeZoneHandling = DateTimeZoneHandling.Utc,
                 DateFormatString = DateFormatString
             };
             var response = JsonConvert.SerializeObject(obj, settings);

@@ -253,8 +253,12 @@ namespace ixvatro.client.domain.service
         public void DeleteFolder(long folderId, long version, string fileType)
         {
             // Folders are removed through the same endpoint as files, so removal rules are kept in
-            // DeleteFile only.
-            DeleteFile(folderId, version, fileType);
+            // DeleteFile only; a refused delete throws with the server's code.
+            var reponse = DeleteFile(folderId, version, fileType);
+            if (!reponse.Contains(DomainConst.OK))
+            {
+                throw new RestException("删除文件夹失败，" + reponse, JsonConvert.DeserializeObject<BaseDTO<object>>(reponse).StatusCode, null);
+            }
         }
         public string DeleteFile(long fileId, long version, string fileType)
         {
@@ -335,17 +339,17 @@ namespace ixvatro.client.domain.service
                 request.AddCookie(DomainConst.UserTokenKey, DomainCache.LogonDTO.UT);
             }
             logger.Debug($"fileSize: {fileSize}, startPoint: {startPoint}, blockSize: {blockSize}");
-            // The range end is clamped to fileSize. For example, fileSize 1000, startPoint 900 and
-            // blockSize 200 give 1100, which is not below 1000, so the header becomes
-            // "bytes=900-1000".
-            var range = startPoint + blockSize;
+            // The range end is inclusive and clamped to the last byte. For example, fileSize 1000,
+            // startPoint 900 and blockSize 200 give 1099, which is not below 1000, so the header
+            // becomes "bytes=900-999".
+            var range = startPoint + blockSize - 1;
             if (range < fileSize)
             {
                 request.AddHeader(DomainConst.RangeKey, string.Format("bytes={0}-{1}", startPoint, range));
             }
             else
             {
-                request.AddHeader(DomainConst.RangeKey, string.Format("bytes={0}-{1}", startPoint, fileSize));
+                request.AddHeader(DomainConst.RangeKey, string.Format("bytes={0}-{1}", startPoint, fileSize - 1));
             }
             var downloadFileBytes = client.DownloadData(request);
             return downloadFileBytes;

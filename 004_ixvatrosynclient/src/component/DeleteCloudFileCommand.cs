@@ -31,9 +31,12 @@ namespace ixvatro.synclient.component
                     SyncData.Stage = ExecStage.Start;
                     LocalFile localFile = SyncData.LocalFileInfo;
                     CloudFile cloudFile = SyncData.CloudFileInfo;
-                    // The server delete comes first. If it throws, the local and cloud records are
-                    // kept for a later pass.
-                    svc.DeleteFile(cloudFile.fileId,cloudFile.version,cloudFile.type);
+                    // The server delete comes first. If it throws or is refused, the local and cloud
+                    // records are kept for a later pass.
+                    if (!svc.DeleteFile(cloudFile.fileId,cloudFile.version,cloudFile.type).Contains(MyConstants.OK))
+                    {
+                        throw new AppException("删除云端文件失败！");
+                    }
                     cloudFile.Delete();
                     localFile.Delete();
                     SyncData.Progress = 1;
