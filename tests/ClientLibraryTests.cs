@@ -101,28 +101,23 @@ namespace ixvatro.Tests
         }
 
         /// <summary>
-        /// Runs alone, since it sets the process's time zone away from UTC.
+        /// Sets the process's time zone away from UTC for a while; tests run one at a time.
         /// </summary>
-        [CollectionDefinition(nameof(LocalTime), DisableParallelization = true)]
-        [Collection(nameof(LocalTime))]
-        public class LocalTime
+        [Fact]
+        public void SerializerWritesLocalTimeAsUtc()
         {
-            [Fact]
-            public void SerializerWritesLocalTimeAsUtc()
+            string tz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+            TimeZoneInfo.ClearCachedData();
+            try
             {
-                string tz = Environment.GetEnvironmentVariable("TZ");
-                Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+                var local = new DateTime(2026, 3, 4, 5, 6, 7, DateTimeKind.Utc).ToLocalTime();
+                Assert.Equal("{\"date\":\"2026-03-04T05:06:07Z\"}", new PelrafenSerializer().Serialize(new { date = local }));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", tz);
                 TimeZoneInfo.ClearCachedData();
-                try
-                {
-                    var local = new DateTime(2026, 3, 4, 5, 6, 7, DateTimeKind.Utc).ToLocalTime();
-                    Assert.Equal("{\"date\":\"2026-03-04T05:06:07Z\"}", new PelrafenSerializer().Serialize(new { date = local }));
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("TZ", tz);
-                    TimeZoneInfo.ClearCachedData();
-                }
             }
         }
 
