@@ -41,7 +41,7 @@ namespace ixvatro.Tests
             return new ConfigEntity { ServerName = serverName, MainApp = "main.sh", UpdateUri = Manifest };
         }
 
-        private static byte[] OfferUpdate(string version)
+        private static byte[] OfferUpdate(string version, string download = "package.zip")
         {
             string folder = Path.Combine(TestServer.Server.Settings.StaticFolder, "updates", "test");
             Directory.CreateDirectory(folder);
@@ -50,17 +50,25 @@ namespace ixvatro.Tests
             File.WriteAllBytes(Path.Combine(folder, "package.zip"), package);
             string checksum = string.Concat(MD5.Create().ComputeHash(package).Select(b => b.ToString("x2")));
             File.WriteAllText(Path.Combine(folder, "AssemblyList.json"),
-                $"{{\"Version\":\"{version}\",\"Size\":{package.Length},\"Checksum\":\"{checksum}\",\"DownloadURL\":\"/updates/test/package.zip\"}}");
+                $"{{\"Version\":\"{version}\",\"Size\":{package.Length},\"Checksum\":\"{checksum}\",\"DownloadURL\":\"/updates/test/{download}\"}}");
             return package;
         }
 
         /// <summary>
         /// Runs synclient.exe in the test folder; its version is the one the manifest is compared with.
         /// </summary>
-        private void RunUpdater()
+        private void RunUpdater(string answer = null)
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "synclient.exe");
             var process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { WorkingDirectory = dir, UseShellExecute = false });
+            if (answer != null)
+            {
+                // A window that the updater shows, answered with xdotool as a user would.
+                var user = Process.Start(new ProcessStartInfo("xdotool", answer) { UseShellExecute = false });
+                bool answered = user.WaitForExit(30000);
+                if (!answered) user.Kill();
+                Assert.True(answered, "no window to answer: " + answer);
+            }
             Assert.True(process.WaitForExit(60000), "the updater did not close");
         }
 
@@ -98,10 +106,27 @@ namespace ixvatro.Tests
         public void NewerVersionIsDownloaded()
         {
             byte[] package = OfferUpdate("9.0.0.0");
-            Config(TestServer.Address).Save();
+            // The main program still runs, a copy of sleep under MainApp's name: it is ended first.
+            string main = Path.Combine(dir, "main-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            File.Copy("/bin/sleep", main);
+            var running = Process.Start(main, "60");
+            var config = Config(TestServer.Address);
+            config.MainApp = Path.GetFileName(main) + ".exe";
+            config.Save();
             RunUpdater();
+            Assert.True(running.WaitForExit(5000), "the main program was not ended");
             string download = Directory.GetFiles(dir, "Upgrade-*.zip").Single();
             Assert.Equal(package, File.ReadAllBytes(download));
+            Assert.False(MainAppStarted());
+        }
+
+        [Fact]
+        public void FailedDownloadIsReported()
+        {
+            OfferUpdate("9.0.0.0", "missing.zip");
+            Config(TestServer.Address).Save();
+            // The error box's OK button; nothing else the updater shows has one.
+            RunUpdater("search --sync --name ^OK$ mousemove --window %1 5 5 click 1");
             Assert.False(MainAppStarted());
         }
 

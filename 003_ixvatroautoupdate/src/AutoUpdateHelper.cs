@@ -74,19 +74,21 @@ namespace ixvatro.autoupdate
             {
                 string updateUri = $"{BaseUrl}{Program.AppConfig.UpdateUri}";
                 logger.Debug("系统检测开始, 配置清单文件地址："+ updateUri);
-                var httpClient = new HttpClient
+                using (var httpClient = new HttpClient
                 {
                     Timeout = TimeSpan.FromSeconds(2)
-                };
-                var encodedXmlString = await httpClient.GetStringAsync(updateUri);
-                if (!string.IsNullOrEmpty(encodedXmlString))
+                })
                 {
-                    updateInfo = UpdateInfo.Load(encodedXmlString);
-                    Version applicationVersion = new Version(Application.ProductVersion);
-                    if (new Version(this.UpdateInfo.Version) > applicationVersion && this.updateInfo.Size > 0
-                        && !string.IsNullOrEmpty(this.updateInfo.Checksum))
+                    var encodedXmlString = await httpClient.GetStringAsync(updateUri);
+                    if (!string.IsNullOrEmpty(encodedXmlString))
                     {
-                        result = true;
+                        updateInfo = UpdateInfo.Load(encodedXmlString);
+                        Version applicationVersion = new Version(Application.ProductVersion);
+                        if (new Version(this.UpdateInfo.Version) > applicationVersion && this.updateInfo.Size > 0
+                            && !string.IsNullOrEmpty(this.updateInfo.Checksum))
+                        {
+                            result = true;
+                        }
                     }
                 }
             }
@@ -97,10 +99,10 @@ namespace ixvatro.autoupdate
             return result;
         }
 
-        public void DownLoadPackage(string updateFile, System.ComponentModel.BackgroundWorker worker) 
+        public bool DownLoadPackage(string updateFile, System.ComponentModel.BackgroundWorker worker) 
         {
             string url = $"{BaseUrl}{this.UpdateInfo.DownloadURL}";
-            HttpDownload.DownloadFile(updateFile, this.UpdateInfo.Size, new Uri(url), worker);
+            return HttpDownload.DownloadFile(updateFile, this.UpdateInfo.Size, new Uri(url), worker);
         }
 
         public string LocalTempFile()
@@ -115,7 +117,8 @@ namespace ixvatro.autoupdate
 
         public void KillMainProcess() 
         {
-            string processName = "synclientmain.exe";
+            // A process name has no extension.
+            string processName = Path.GetFileNameWithoutExtension(Program.AppConfig.MainApp);
             try
             {
                 var downloadProcess = Process.GetProcessesByName(processName);

@@ -41,6 +41,7 @@ namespace ixvatro.autoupdate
                 //开始读取资源，打开硬盘中的某个文件的写入流
                 
                 //创建缓冲流FileStream, bs
+                using (hwrp)
                 using (FileStream fsFileName = File.OpenWrite(fileName))
                 using (Stream sm = hwrp.GetResponseStream())
                 using (BufferedStream bs = new BufferedStream(fsFileName, blockSize * 8))

@@ -105,12 +105,23 @@ namespace ixvatro.autoupdate.ui
             BackgroundWorker worker = sender as BackgroundWorker;
             // Runs on a pool thread, so no control may be touched here.
             updateFile = autoupdate.LocalTempFile();
-            autoupdate.DownLoadPackage(updateFile, worker);
+            // A failed download ends the work with an error, which RunWorkerCompleted reports.
+            if (!autoupdate.DownLoadPackage(updateFile, worker))
+            {
+                throw new Exception("下载更新包失败！");
+            }
             e.Result = "OK";
         }
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                logger.Error(e.Error, "系统升级失败！");
+                MessageBoxHelper.ShowError("系统升级失败！" + e.Error.Message);
+                Exit();
+                return;
+            }
             // Sets the bar to full whatever percentage was last reported.
             ChangeProgress(100);
             ShowMessage("正在升级 ... ");
