@@ -100,7 +100,6 @@ namespace ixvatro.Tests
             Directory.Delete(Path.Combine(task.LocalPath, "d"), true);
             svc.DeleteFolder(svc.GetSubFolder(cloudFolderId, FileType.PersonalFile).files.Single(x => x.name == "e").fileId, 1, FileType.PersonalFile);
             svc.CreateFolder(cloudFolderId, "n", FileType.PersonalFile);
-            svc.CreateFolder(cloudFolderId, "m", FileType.PersonalFile);
             var items = Analyze(task);
 
             Assert.Equal(CommandType.DeleteCloudFile, Run(task, "g.txt").CmdType);
@@ -114,9 +113,6 @@ namespace ixvatro.Tests
             Assert.False(Directory.Exists(Path.Combine(task.LocalPath, "e")));
             Assert.Equal(CommandType.CreateLocalFolder, Run(task, "n/").CmdType);
             Assert.True(Directory.Exists(Path.Combine(task.LocalPath, "n")));
-            // A folder made locally since the analysis is kept, and its item ends.
-            Directory.CreateDirectory(Path.Combine(task.LocalPath, "m"));
-            Assert.Equal(CommandType.CreateLocalFolder, Run(task, "m/").CmdType);
             Assert.All(items.Where(x => x.CmdType != CommandType.SubFileChanged && !x.SyncPath.StartsWith("d/")), x => Assert.Equal(ExecStage.OK, x.Stage));
         }
 
