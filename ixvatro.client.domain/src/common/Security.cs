@@ -115,20 +115,20 @@ namespace ixvatro.client.domain.common
         {
             string s = hex.Replace("-", string.Empty);
             byte[] buffer = new byte[s.Length / 2];
-            int index = 4;
-            int num2 = 0;
+            int shift = 4;
+            int offset = 0;
             foreach (char ch in s)
             {
-                int num3 = (ch - '0') % 0x20;
-                if (num3 > 9)
+                int nibble = (ch - '0') % 32;
+                if (nibble > 9)
                 {
-                    num3 -= 7;
+                    nibble -= 7;
                 }
-                buffer[num2] |= (byte)(num3 << (index & 0x1f));
-                index ^= 4;
-                if (index != 0)
+                buffer[offset] |= (byte)(nibble << shift);
+                shift ^= 4;
+                if (shift != 0)
                 {
-                    num2++;
+                    offset++;
                 }
             }
             return buffer;
@@ -187,7 +187,7 @@ namespace ixvatro.client.domain.common
             int ii = 0;
             int jj = 0;
             int k = 0;
-            for (; ii < 256; ii++)
+            for (; ii < size; ii++)
             {
                 jj = ((jj + sbox[ii]) + key[k]) & 0xff;
                 k = (k + 1) % i;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Newtonsoft.Json.Serialization;
 using RestSharp.Serializers;
 
 namespace ixvatro.client.domain.service
@@ -19,18 +18,16 @@ namespace ixvatro.client.domain.service
 
         public string Serialize(object obj)
         {
-            ITraceWriter nLogTraceWriter = new NLogTraceWriter();
             JsonSerializerSettings settings = new JsonSerializerSettings
             {
-                TraceWriter = nLogTraceWriter,
+                TraceWriter = new NLogTraceWriter(),
                 DefaultValueHandling = DefaultValueHandling.Ignore,
                 NullValueHandling = NullValueHandling.Ignore,
                 // The format ends in a literal Z, so times are turned to UTC before they are written.
                 DateTimeZoneHandling = DateTimeZoneHandling.Utc,
                 DateFormatString = DateFormatString
             };
-            var response = JsonConvert.SerializeObject(obj, settings);
-            return response;
+            return JsonConvert.SerializeObject(obj, settings);
         }
 
         public string RootElement { get; set; }

@@ -35,10 +35,10 @@ namespace ixvatro.client.domain.service
             public static readonly string UploadCheck = "/upload/check";
             public static readonly string QuickCheck = "/quick/check";
             public static readonly string UploadSingle = "/upload/single2";
-            public static readonly string UploadeSection = "/upload/section2";
+            public static readonly string UploadSection = "/upload/section2";
             public static readonly string UploadComplete = "/upload/complete";
             public static readonly string UploadAbort = "/upload/abort";
-            public static readonly string Newemptyfile = "/upload/newemptyfile";
+            public static readonly string NewEmptyFile = "/upload/newemptyfile";
             public static readonly string GetUnsupportType = "unsupporttype";
             public static readonly string DownloadCheck = "/download/check";
         }
@@ -47,7 +47,7 @@ namespace ixvatro.client.domain.service
         {
             public static readonly string Login = "/os/login";
             public static readonly string Relogon = "/os/java/pub/user/relogon";
-            public static readonly string Resingnin = "/os/java/pub/user/resignin";
+            public static readonly string Resignin = "/os/java/pub/user/resignin";
             public static readonly string ModulesStatus = "/os/java/pub/modulestatus";
             public static readonly string Validation = "/os/java/pub/validation?key={key}&type={type}&code={code}";
             public static readonly string GetUserInfo = "/os/java/sc/user/getUserInfo";
@@ -67,15 +67,14 @@ namespace ixvatro.client.domain.service
             // The folder id and type go in the query string. The language is fixed to zh by the
             // template.
             var requestUrl = string.Format(FileServiceUrl.GetSubEntity, folderId, fileType);
-            // The timeout is in milliseconds: 1000 * 60 is one minute. The same value is used by
-            // the other calls in this class.
-            return Execute<FolderListDto>(RequestBuilder.GetRequest(requestUrl), 1000 * 60);
+            // DomainConst.Timeout, one minute in milliseconds, as in the other calls of this class.
+            return Execute<FolderListDto>(RequestBuilder.GetRequest(requestUrl), DomainConst.Timeout);
         }
 
         public FileNewDTO GetFileInfo(long fileId, string fileType)
         {
             string requestUrl = string.Format(FileServiceUrl.GetFileInfo, fileId.ToString(), fileType);
-            return Execute<FileNewDTO>(RequestBuilder.GetRequest(requestUrl), 1000 * 60);
+            return Execute<FileNewDTO>(RequestBuilder.GetRequest(requestUrl), DomainConst.Timeout);
         }
 
         /// <summary>
@@ -95,7 +94,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("FetchSubEntity Params: " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.GetSubFiles, param);
-            return Execute<FolderListDto>(request, 1000 * 60);
+            return Execute<FolderListDto>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -122,7 +121,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("FetchAllSubEntity Params:  " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.GetAllSubFiles, param);
-            return Execute<List<FileNewDTO>>(request, 1000 * 60);
+            return Execute<List<FileNewDTO>>(request, DomainConst.Timeout);
         }
 
 
@@ -148,7 +147,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("CreateFolder Params:  " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.CreateFolder, param);
-            return Execute<FolderDTO>(request, 1000 * 60);
+            return Execute<FolderDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -175,7 +174,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("CreateMultiFolderByName Params:  " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.CreateFolderName, param);
-            return Execute<FolderListDto>(request, 1000 * 60);
+            return Execute<FolderListDto>(request, DomainConst.Timeout);
         }
         /// <summary>
         /// 通过路径名创建多个文件夹( 支持子路径, 一次最多创建 1000 个,断点续传时需要分批调用)
@@ -206,7 +205,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("CreateMultiFolderByPath Params: " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.CreateFolderPath, param);
-            return Execute<FolderListDto>(request, 1000 * 60);
+            return Execute<FolderListDto>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -241,7 +240,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("InsertFile Params:  " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.InsertFile, param);
-            return Execute<FileNewDTO>(request, 1000 * 60);
+            return Execute<FileNewDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -254,10 +253,10 @@ namespace ixvatro.client.domain.service
         {
             // Folders are removed through the same endpoint as files, so removal rules are kept in
             // DeleteFile only; a refused delete throws with the server's code.
-            var reponse = DeleteFile(folderId, version, fileType);
-            if (!reponse.Contains(DomainConst.OK))
+            var response = DeleteFile(folderId, version, fileType);
+            if (!response.Contains(DomainConst.OK))
             {
-                throw new RestException("删除文件夹失败，" + reponse, JsonConvert.DeserializeObject<BaseDTO<object>>(reponse).StatusCode, null);
+                throw new RestException("删除文件夹失败，" + response, JsonConvert.DeserializeObject<BaseDTO<object>>(response).StatusCode, null);
             }
         }
         public string DeleteFile(long fileId, long version, string fileType)
@@ -269,18 +268,18 @@ namespace ixvatro.client.domain.service
             var request = RequestBuilder.PostRequest(FileServiceUrl.RemoveFile, param);
             // The raw string Execute is used here, so a server error code does not throw. Only a
             // transport failure throws a RestException.
-            var reponse = Execute(request);
+            var response = Execute(request);
             // Success is decided by whether DomainConst.OK appears anywhere in the response text.
             // On failure the response is logged and returned to the caller.
-            if (reponse.Contains(DomainConst.OK))
+            if (response.Contains(DomainConst.OK))
             {
-                ServiceBase.logger.Info(string.Format("删除文件或者文件夹成功，fileId: {0}, fileType: {1}", fileId, fileType));
+                logger.Info(string.Format("删除文件或者文件夹成功，fileId: {0}, fileType: {1}", fileId, fileType));
             }
             else
             {
-                ServiceBase.logger.Info("删除文件或者文件夹失败，" + reponse);
+                logger.Info("删除文件或者文件夹失败，" + response);
             }
-            return reponse;
+            return response;
         }
 
         /// <summary>
@@ -298,7 +297,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("DownloadCheck Params: " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.DownloadCheck, param);
-            return Execute<DownloadDTO>(request, 1000 * 60);
+            return Execute<DownloadDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -319,7 +318,7 @@ namespace ixvatro.client.domain.service
             // The whole body is held in memory and then written in one go. WriteAllBytes replaces
             // any existing file at localFilePath.
             var downloadFileBytes = client.DownloadData(request);
-            System.IO.File.WriteAllBytes(localFilePath, downloadFileBytes);
+            File.WriteAllBytes(localFilePath, downloadFileBytes);
         }
 
         /// <summary>
@@ -351,8 +350,7 @@ namespace ixvatro.client.domain.service
             {
                 request.AddHeader(DomainConst.RangeKey, string.Format("bytes={0}-{1}", startPoint, fileSize - 1));
             }
-            var downloadFileBytes = client.DownloadData(request);
-            return downloadFileBytes;
+            return client.DownloadData(request);
         }
 
         /// <summary>
@@ -378,8 +376,8 @@ namespace ixvatro.client.domain.service
                 IgnoreSame = ignoreSame
             };
             logger.Debug("AddEmptyFile Params: " + param.ToJson());
-            var request = RequestBuilder.PostRequest(FileServiceUrl.Newemptyfile, param);
-            return Execute<FileNewDTO>(request, 1000 * 60);
+            var request = RequestBuilder.PostRequest(FileServiceUrl.NewEmptyFile, param);
+            return Execute<FileNewDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -407,7 +405,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("UploadCheck Params: " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.UploadCheck, param);
-            return Execute<FileNewDTO>(request, 1000 * 60);
+            return Execute<FileNewDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -429,7 +427,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("QuickCheck Params: " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.QuickCheck, param);
-            return Execute<SectionUploadDTO>(request, 1000 * 60);
+            return Execute<SectionUploadDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -455,7 +453,7 @@ namespace ixvatro.client.domain.service
             request.AddHeader("X-Pelrafen-IgnoreSame", ignoreSame.ToString());
             request.AddHeader("X-Pelrafen-AutoRename", autoRename.ToString());
             request.AddParameter("file", fileContent, "application/octet-stream", ParameterType.RequestBody);
-            return Execute<FileNewDTO>(request, 1000 * 60);
+            return Execute<FileNewDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -472,14 +470,14 @@ namespace ixvatro.client.domain.service
         {
             // One section of a sectioned upload. startPosition is the offset of sectionContent
             // within the file, and blockMd5 covers only this section.
-            var request = new RestRequest(FileServiceUrl.UploadeSection, Method.POST);
+            var request = new RestRequest(FileServiceUrl.UploadSection, Method.POST);
             request.AddHeader("X-Pelrafen-UploadId", uploadId);
             request.AddHeader("X-Pelrafen-StartPosition", startPosition.ToString());
             request.AddHeader("X-Pelrafen-BlockSize", blockSize.ToString());
             request.AddHeader("X-Pelrafen-BlockMd5", blockMd5);
             request.AddHeader("X-Pelrafen-Size", size.ToString());
             request.AddParameter("file", sectionContent, "application/octet-stream", ParameterType.RequestBody);
-            return Execute<SectionUploadDTO>(request, 1000 * 60);
+            return Execute<SectionUploadDTO>(request, DomainConst.Timeout);
         }
 
         /// <summary>
@@ -512,7 +510,7 @@ namespace ixvatro.client.domain.service
             };
             logger.Debug("UploadComplete Params: " + param.ToJson());
             var request = RequestBuilder.PostRequest(FileServiceUrl.UploadComplete, param);
-            return Execute<FileNewDTO>(request, 1000 * 60);
+            return Execute<FileNewDTO>(request, DomainConst.Timeout);
         }
 
 
@@ -522,15 +520,13 @@ namespace ixvatro.client.domain.service
             param.ClientTime = DateTime.Now;
             // A GET request cannot carry a body, so the parameter goes in a POST envelope.
             var request = RequestBuilder.PostRequest(UserUrl.GetEnterpriseInfo, param);
-            var resp = Execute<SimpleEntDTO>(request, 1000 * 60);
-            return resp;
+            return Execute<SimpleEntDTO>(request, DomainConst.Timeout);
         }
 
         public UserNewDTO GetCurrentUserInfo()
         {
             var request = RequestBuilder.GetRequest(UserUrl.GetCurrentUserInfo);
-            var resp = Execute<UserNewDTO>(request, 1000 * 60);
-            return resp;
+            return Execute<UserNewDTO>(request, DomainConst.Timeout);
         }
     }
 }

@@ -98,7 +98,7 @@ namespace ixvatro.client.domain.service
         /// Unwraps the BaseDTO envelope. Anything other than DomainConst.OK throws RestException
         /// with the server's statusCode, after the token retry where it applies.
         /// </summary>
-        protected T Execute<T>(IRestRequest request, int timeout = 1000 * 60) where T : new()
+        protected T Execute<T>(IRestRequest request, int timeout = DomainConst.Timeout) where T : new()
         {
             var response = ExecuteDo<BaseDTO<T>>(request, timeout);
             if (response.StatusCode == DomainConst.OK)
@@ -138,13 +138,13 @@ namespace ixvatro.client.domain.service
         public string GetPublicKey()
         {
             var request = RequestBuilder.GetRequest(BaseServiceUrl.PublicKey);
-            return Execute<PublicKeyDTO>(request, 1000 * 60).publicKey;
+            return Execute<PublicKeyDTO>(request, DomainConst.Timeout).publicKey;
         }
 
         public string GetVersion()
         {
             var request = RequestBuilder.GetRequest(BaseServiceUrl.Version);
-            return Execute<VersionDTO>(request, 1000 * 60).version;
+            return Execute<VersionDTO>(request, DomainConst.Timeout).version;
         }
 
         /// <summary>
@@ -154,20 +154,19 @@ namespace ixvatro.client.domain.service
         public string GetOCID()
         {
             var request = RequestBuilder.GetRequest(BaseServiceUrl.GetOCID);
-            return Execute<OCIDDTO>(request, 1000 * 60).ocid;
+            return Execute<OCIDDTO>(request, DomainConst.Timeout).ocid;
         }
 
         public string GetUnsupportType()
         {
             var request = RequestBuilder.GetRequest(BaseServiceUrl.GetUnsupportType);
-            return Execute<UnsupportTypeDTO>(request, 1000 * 60).unsupportType;
+            return Execute<UnsupportTypeDTO>(request, DomainConst.Timeout).unsupportType;
         }
 
         public StorageServer GetStorageServer()
         {
             var request = RequestBuilder.GetRequest(BaseServiceUrl.GetStorageServer);
-            var response = Execute<StorageServer>(request, 1000 * 60);
-            return response;
+            return Execute<StorageServer>(request, DomainConst.Timeout);
         }
 
         #region Api路径
@@ -210,7 +209,7 @@ namespace ixvatro.client.domain.service
             var request = RequestBuilder.PostRequest(BaseServiceUrl.Login, param);
             // The ocid is sent both in the body and as a cookie.
             request.AddCookie("ocid", ocid); 
-            var response = Execute<LogonDTO>(request, 1000 * 60);
+            var response = Execute<LogonDTO>(request, DomainConst.Timeout);
             //如果token不为空，表示登录成功，则更新缓存
             if (response.UT.Length > 0)
             {
@@ -270,10 +269,10 @@ namespace ixvatro.client.domain.service
         {
             var timestamp = DateHelper.ToTimestamp(DateTime.Now);
             // Uses the public key cached by Logon.
-            var psd = Security.RSAEncrypt(password, DomainCache.PublicKey);
+            var encryptedPassword = Security.RSAEncrypt(password, DomainCache.PublicKey);
             var param = new
             {
-                token = psd,
+                token = encryptedPassword,
                 timer = timestamp
             };
             var request = RequestBuilder.PostRequest(BaseServiceUrl.VerifyDynamicPwd, param);
@@ -282,8 +281,8 @@ namespace ixvatro.client.domain.service
             {
                 // The response must be JSON with a statusCode field; otherwise JObject.Parse or
                 // the indexer throws. Empty content returns false.
-                var jResComment = JObject.Parse(response);
-                var statusCode = jResComment["statusCode"].ToString();
+                var json = JObject.Parse(response);
+                var statusCode = json["statusCode"].ToString();
                 if (statusCode == DomainConst.OK)
                 {
                     return true;
