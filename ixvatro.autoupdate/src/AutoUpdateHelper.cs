@@ -44,21 +44,21 @@ namespace ixvatro.autoupdate
         {
             try
             {
-                Uri updateUri = null;
+                Uri versionUri = null;
                 if (enableHttps)
                 {
-                    updateUri = new Uri("https://" + serverName + "/version");
+                    versionUri = new Uri("https://" + serverName + "/version");
                 }
                 else
                 {
-                    updateUri = new Uri("http://" + serverName + "/version");
+                    versionUri = new Uri("http://" + serverName + "/version");
                 }
                 using (var httpClient = new HttpClient())
                 {
                    
-                    var encodedJsonString = await httpClient.GetStringAsync(updateUri);
-                    var statuCode = JObject.Parse(encodedJsonString)["statusCode"].ToString();
-                    return statuCode == "OK";
+                    var versionJson = await httpClient.GetStringAsync(versionUri);
+                    var statusCode = JObject.Parse(versionJson)["statusCode"].ToString();
+                    return statusCode == "OK";
                 }
             }
             catch (Exception ex)
@@ -79,10 +79,10 @@ namespace ixvatro.autoupdate
                     Timeout = TimeSpan.FromSeconds(2)
                 })
                 {
-                    var encodedXmlString = await httpClient.GetStringAsync(updateUri);
-                    if (!string.IsNullOrEmpty(encodedXmlString))
+                    var manifestJson = await httpClient.GetStringAsync(updateUri);
+                    if (!string.IsNullOrEmpty(manifestJson))
                     {
-                        updateInfo = UpdateInfo.Load(encodedXmlString);
+                        updateInfo = UpdateInfo.Load(manifestJson);
                         Version applicationVersion = new Version(Application.ProductVersion);
                         if (new Version(this.UpdateInfo.Version) > applicationVersion && this.updateInfo.Size > 0
                             && !string.IsNullOrEmpty(this.updateInfo.Checksum))
@@ -108,11 +108,10 @@ namespace ixvatro.autoupdate
         public string LocalTempFile()
         {
             string extension = Path.GetExtension(this.UpdateInfo.DownloadURL);
-            string localTempFile = Path.Combine(
+            return Path.Combine(
                 Environment.CurrentDirectory,
                 "Upgrade-" + Guid.NewGuid().ToString() + extension
                 );
-            return localTempFile;
         }
 
         public void KillMainProcess() 
@@ -121,10 +120,10 @@ namespace ixvatro.autoupdate
             string processName = Path.GetFileNameWithoutExtension(Program.AppConfig.MainApp);
             try
             {
-                var downloadProcess = Process.GetProcessesByName(processName);
-                if (downloadProcess.Any())
+                var mainProcesses = Process.GetProcessesByName(processName);
+                if (mainProcesses.Any())
                 {
-                    downloadProcess[0].Kill();
+                    mainProcesses[0].Kill();
                 }
             }
             catch (Exception ex) 

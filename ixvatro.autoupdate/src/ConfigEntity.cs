@@ -78,8 +78,8 @@ namespace ixvatro.autoupdate
             conf.UpdateUri = @"/updates/syncclient/AssemblyList.json";
             conf.UpdateApp = "synclient.exe";
 
-            string option = Path.Combine(System.Environment.CurrentDirectory, ConfigFile);
-            File.WriteAllText(option, JsonConvert.SerializeObject(conf, Newtonsoft.Json.Formatting.Indented));
+            string configFile = Path.Combine(Environment.CurrentDirectory, ConfigFile);
+            File.WriteAllText(configFile, JsonConvert.SerializeObject(conf, Formatting.Indented));
         }
 
         /// <summary>
@@ -90,9 +90,7 @@ namespace ixvatro.autoupdate
             string file = Path.Combine(Environment.CurrentDirectory, ConfigFile);
             // Throws if the file is missing. A key absent from the JSON leaves its property at the
             // default: null, false or 0.
-            ConfigEntity conf = JsonConvert.DeserializeObject<ConfigEntity>(File.ReadAllText(file));
-
-            return conf;
+            return JsonConvert.DeserializeObject<ConfigEntity>(File.ReadAllText(file));
         }
     }
 }

@@ -12,7 +12,7 @@ namespace ixvatro.autoupdate
         /// <summary>
         /// Work out percentage of (completed / fileSize) without overflowing
         /// </summary>
-        private static int Calc(long completed, long fileSize)
+        private static int Percentage(long completed, long fileSize)
         {
             long progress = (completed * 100) / fileSize;
             if (progress <= 0)
@@ -33,39 +33,39 @@ namespace ixvatro.autoupdate
             try
             {
                 //发送读取资源的资源请求(都是使用 WebRequest 的子类的实例向服务器发起请求
-                System.Net.HttpWebRequest hwrq = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(resourceAddress);
+                System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(resourceAddress);
 
-                hwrq.Timeout = 2000; //设置http连接超时时间为2秒
+                request.Timeout = 2000; //设置http连接超时时间为2秒
 
-                System.Net.HttpWebResponse hwrp = (System.Net.HttpWebResponse)hwrq.GetResponse();//读取资源的对象，是需要读取的资源信息中得到
+                System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();//读取资源的对象，是需要读取的资源信息中得到
                 //开始读取资源，打开硬盘中的某个文件的写入流
                 
-                //创建缓冲流FileStream, bs
-                using (hwrp)
-                using (FileStream fsFileName = File.OpenWrite(fileName))
-                using (Stream sm = hwrp.GetResponseStream())
-                using (BufferedStream bs = new BufferedStream(fsFileName, blockSize * 8))
-                using (BufferedStream dbs = new BufferedStream(sm, blockSize * 8))
+                //创建缓冲流FileStream, fileBuffer
+                using (response)
+                using (FileStream fileStream = File.OpenWrite(fileName))
+                using (Stream responseStream = response.GetResponseStream())
+                using (BufferedStream fileBuffer = new BufferedStream(fileStream, blockSize * 8))
+                using (BufferedStream responseBuffer = new BufferedStream(responseStream, blockSize * 8))
                 {
                     byte[] buffer = new byte[blockSize];  //缓存数组
                     while (true)
                     {
-                        var readLen = dbs.Read(buffer, 0, blockSize);
+                        var readLen = responseBuffer.Read(buffer, 0, blockSize);
                         if (readLen == 0)
                         {
                             break;
                         }
                         else //否则就是已经读到了内容
                         {
-                            bs.Write(buffer, 0, readLen);  //把内容都存储在硬盘中的某个文件里面
+                            fileBuffer.Write(buffer, 0, readLen);  //把内容都存储在硬盘中的某个文件里面
                             totalBytesDownloaded += readLen;
                             if (worker != null)
                             {
-                                worker.ReportProgress(Calc(totalBytesDownloaded, size), $"{totalBytesDownloaded}/{size}");  //更新进度的方法，是通过backgroundWorker线程; UserState 是已下载/总字节数
+                                worker.ReportProgress(Percentage(totalBytesDownloaded, size), $"{totalBytesDownloaded}/{size}");  //更新进度的方法，是通过backgroundWorker线程; UserState 是已下载/总字节数
                             }
                         }
                     }
-                    bs.Flush();
+                    fileBuffer.Flush();
                     logger.Info($"从 {resourceAddress}，下载文件 {fileName} 成功！");
                     return true;
                 }

@@ -19,9 +19,9 @@ namespace ixvatro.autoupdate.ui
         }
 
 
-        public void ShowMessage(string messge)
+        public void ShowMessage(string message)
         {
-            this.labelMessage.Text = messge;
+            this.labelMessage.Text = message;
         }
 
         /// <summary>
