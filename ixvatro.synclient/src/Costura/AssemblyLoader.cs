@@ -34,48 +34,48 @@ namespace Costura
         /// </summary>
         static AssemblyLoader()
         {
-            AssemblyLoader.nullCacheLock = new object();
-            AssemblyLoader.nullCache = new Dictionary<string, bool>();
-            AssemblyLoader.assemblyNames = new Dictionary<string, string>();
-            AssemblyLoader.symbolNames = new Dictionary<string, string>();
-            AssemblyLoader.assemblyNames.Add("cachemanager.core", "costura.cachemanager.core.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("cachemanager.systemruntimecaching", "costura.cachemanager.systemruntimecaching.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("costura", "costura.costura.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("fluentassertions", "costura.fluentassertions.dll.compressed");
-            AssemblyLoader.symbolNames.Add("fluentassertions", "costura.fluentassertions.pdb.compressed");
-            AssemblyLoader.assemblyNames.Add("litedb", "costura.litedb.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("newtonsoft.json", "costura.newtonsoft.json.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("nlog", "costura.nlog.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("nodatime", "costura.nodatime.dll.compressed");
-            AssemblyLoader.symbolNames.Add("nodatime", "costura.nodatime.pdb.compressed");
-            AssemblyLoader.assemblyNames.Add("ixvatro.client.domain", "costura.ixvatro.client.domain.dll.compressed");
-            AssemblyLoader.symbolNames.Add("ixvatro.client.domain", "costura.ixvatro.client.domain.pdb.compressed");
-            AssemblyLoader.assemblyNames.Add("ixvatro.component", "costura.ixvatro.component.dll.compressed");
-            AssemblyLoader.symbolNames.Add("ixvatro.component", "costura.ixvatro.component.pdb.compressed");
-            AssemblyLoader.assemblyNames.Add("restsharp", "costura.restsharp.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("system.extended", "costura.system.extended.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("system.runtime.compilerservices.unsafe", "costura.system.runtime.compilerservices.unsafe.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.wincontrols", "costura.telerik.wincontrols.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.wincontrols.gridview", "costura.telerik.wincontrols.gridview.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.wincontrols.pdfviewer", "costura.telerik.wincontrols.pdfviewer.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.wincontrols.richtexteditor", "costura.telerik.wincontrols.richtexteditor.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.wincontrols.themes.visualstudio2012light", "costura.telerik.wincontrols.themes.visualstudio2012light.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.wincontrols.ui", "costura.telerik.wincontrols.ui.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.windows.documents.core", "costura.telerik.windows.documents.core.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.windows.documents.fixed", "costura.telerik.windows.documents.fixed.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerik.windows.zip", "costura.telerik.windows.zip.dll.compressed");
-            AssemblyLoader.assemblyNames.Add("telerikcommon", "costura.telerikcommon.dll.compressed");
+            nullCacheLock = new object();
+            nullCache = new Dictionary<string, bool>();
+            assemblyNames = new Dictionary<string, string>();
+            symbolNames = new Dictionary<string, string>();
+            assemblyNames.Add("cachemanager.core", "costura.cachemanager.core.dll.compressed");
+            assemblyNames.Add("cachemanager.systemruntimecaching", "costura.cachemanager.systemruntimecaching.dll.compressed");
+            assemblyNames.Add("costura", "costura.costura.dll.compressed");
+            assemblyNames.Add("fluentassertions", "costura.fluentassertions.dll.compressed");
+            symbolNames.Add("fluentassertions", "costura.fluentassertions.pdb.compressed");
+            assemblyNames.Add("litedb", "costura.litedb.dll.compressed");
+            assemblyNames.Add("newtonsoft.json", "costura.newtonsoft.json.dll.compressed");
+            assemblyNames.Add("nlog", "costura.nlog.dll.compressed");
+            assemblyNames.Add("nodatime", "costura.nodatime.dll.compressed");
+            symbolNames.Add("nodatime", "costura.nodatime.pdb.compressed");
+            assemblyNames.Add("ixvatro.client.domain", "costura.ixvatro.client.domain.dll.compressed");
+            symbolNames.Add("ixvatro.client.domain", "costura.ixvatro.client.domain.pdb.compressed");
+            assemblyNames.Add("ixvatro.component", "costura.ixvatro.component.dll.compressed");
+            symbolNames.Add("ixvatro.component", "costura.ixvatro.component.pdb.compressed");
+            assemblyNames.Add("restsharp", "costura.restsharp.dll.compressed");
+            assemblyNames.Add("system.extended", "costura.system.extended.dll.compressed");
+            assemblyNames.Add("system.runtime.compilerservices.unsafe", "costura.system.runtime.compilerservices.unsafe.dll.compressed");
+            assemblyNames.Add("telerik.wincontrols", "costura.telerik.wincontrols.dll.compressed");
+            assemblyNames.Add("telerik.wincontrols.gridview", "costura.telerik.wincontrols.gridview.dll.compressed");
+            assemblyNames.Add("telerik.wincontrols.pdfviewer", "costura.telerik.wincontrols.pdfviewer.dll.compressed");
+            assemblyNames.Add("telerik.wincontrols.richtexteditor", "costura.telerik.wincontrols.richtexteditor.dll.compressed");
+            assemblyNames.Add("telerik.wincontrols.themes.visualstudio2012light", "costura.telerik.wincontrols.themes.visualstudio2012light.dll.compressed");
+            assemblyNames.Add("telerik.wincontrols.ui", "costura.telerik.wincontrols.ui.dll.compressed");
+            assemblyNames.Add("telerik.windows.documents.core", "costura.telerik.windows.documents.core.dll.compressed");
+            assemblyNames.Add("telerik.windows.documents.fixed", "costura.telerik.windows.documents.fixed.dll.compressed");
+            assemblyNames.Add("telerik.windows.zip", "costura.telerik.windows.zip.dll.compressed");
+            assemblyNames.Add("telerikcommon", "costura.telerikcommon.dll.compressed");
         }
 
         public static void Attach()
         {
             // The exchange lets only the first caller subscribe, even if calls race, so the
             // handler is never added twice.
-            if (Interlocked.Exchange(ref AssemblyLoader.isAttached, 1) == 1)
+            if (Interlocked.Exchange(ref isAttached, 1) == 1)
             {
                 return;
             }
-            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(AssemblyLoader.ResolveAssembly);
+            AppDomain.CurrentDomain.AssemblyResolve += ResolveAssembly;
         }
 
         private static string CultureToString(CultureInfo culture)
@@ -90,13 +90,11 @@ namespace Costura
 
         private static Assembly ReadExistingAssembly(AssemblyName name)
         {
-            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
-            for (int i = 0; i < assemblies.Length; i++)
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Assembly assembly = assemblies[i];
                 AssemblyName assemblyName = assembly.GetName();
                 // Only name and culture are compared. Any loaded version satisfies the request.
-                if (string.Equals(assemblyName.Name, name.Name, StringComparison.InvariantCultureIgnoreCase) && string.Equals(AssemblyLoader.CultureToString(assemblyName.CultureInfo), AssemblyLoader.CultureToString(name.CultureInfo), StringComparison.InvariantCultureIgnoreCase))
+                if (string.Equals(assemblyName.Name, name.Name, StringComparison.InvariantCultureIgnoreCase) && string.Equals(CultureToString(assemblyName.CultureInfo), CultureToString(name.CultureInfo), StringComparison.InvariantCultureIgnoreCase))
                 {
                     return assembly;
                 }
@@ -107,11 +105,11 @@ namespace Costura
         private static void CopyTo(Stream source, Stream destination)
         {
             // 81920 bytes matches the default buffer of Stream.CopyTo.
-            byte[] array = new byte[81920];
+            byte[] buffer = new byte[81920];
             int count;
-            while ((count = source.Read(array, 0, array.Length)) != 0)
+            while ((count = source.Read(buffer, 0, buffer.Length)) != 0)
             {
-                destination.Write(array, 0, count);
+                destination.Write(buffer, 0, count);
             }
         }
 
@@ -122,18 +120,16 @@ namespace Costura
             // needs a Length, which DeflateStream cannot report.
             if (fullName.EndsWith(".compressed"))
             {
-                Stream result;
                 using (Stream stream = executingAssembly.GetManifestResourceStream(fullName))
                 {
                     using (DeflateStream deflateStream = new DeflateStream(stream, CompressionMode.Decompress))
                     {
                         MemoryStream memoryStream = new MemoryStream();
-                        AssemblyLoader.CopyTo(deflateStream, memoryStream);
+                        CopyTo(deflateStream, memoryStream);
                         memoryStream.Position = 0L;
-                        result = memoryStream;
+                        return memoryStream;
                     }
                 }
-                return result;
             }
             return executingAssembly.GetManifestResourceStream(fullName);
         }
@@ -145,45 +141,45 @@ namespace Costura
             {
                 return null;
             }
-            return AssemblyLoader.LoadStream(fullName);
+            return LoadStream(fullName);
         }
 
         private static byte[] ReadStream(Stream stream)
         {
-            byte[] array = new byte[stream.Length];
+            byte[] data = new byte[stream.Length];
             // Relies on one Read filling the whole array, which holds for a MemoryStream.
-            stream.Read(array, 0, array.Length);
-            return array;
+            stream.Read(data, 0, data.Length);
+            return data;
         }
 
         private static Assembly ReadFromEmbeddedResources(Dictionary<string, string> assemblyNames, Dictionary<string, string> symbolNames, AssemblyName requestedAssemblyName)
         {
             // For example, "NLog" becomes "nlog", and with culture "de" it becomes "de.nlog".
-            string text = requestedAssemblyName.Name.ToLowerInvariant();
+            string name = requestedAssemblyName.Name.ToLowerInvariant();
             if (requestedAssemblyName.CultureInfo != null && !string.IsNullOrEmpty(requestedAssemblyName.CultureInfo.Name))
             {
-                text = requestedAssemblyName.CultureInfo.Name + "." + text;
+                name = requestedAssemblyName.CultureInfo.Name + "." + name;
             }
-            byte[] array;
-            using (Stream stream = AssemblyLoader.LoadStream(assemblyNames, text))
+            byte[] rawAssembly;
+            using (Stream stream = LoadStream(assemblyNames, name))
             {
                 if (stream == null)
                 {
                     return null;
                 }
-                array = AssemblyLoader.ReadStream(stream);
+                rawAssembly = ReadStream(stream);
             }
-            using (Stream stream2 = AssemblyLoader.LoadStream(symbolNames, text))
+            using (Stream symbolStream = LoadStream(symbolNames, name))
             {
-                if (stream2 != null)
+                if (symbolStream != null)
                 {
-                    byte[] rawSymbolStore = AssemblyLoader.ReadStream(stream2);
+                    byte[] rawSymbolStore = ReadStream(symbolStream);
                     // When a pdb is embedded it is loaded along with the assembly, so stack traces
                     // can carry symbol information.
-                    return Assembly.Load(array, rawSymbolStore);
+                    return Assembly.Load(rawAssembly, rawSymbolStore);
                 }
             }
-            return Assembly.Load(array);
+            return Assembly.Load(rawAssembly);
         }
 
         /// <summary>
@@ -192,60 +188,34 @@ namespace Costura
         /// </summary>
         public static Assembly ResolveAssembly(object sender, ResolveEventArgs e)
         {
-            object obj = AssemblyLoader.nullCacheLock;
-            bool flag = false;
-            Assembly result;
-            try
+            lock (nullCacheLock)
             {
-                Monitor.Enter(obj, ref flag);
-                if (AssemblyLoader.nullCache.ContainsKey(e.Name))
+                if (nullCache.ContainsKey(e.Name))
                 {
-                    result = null;
-                    return result;
-                }
-            }
-            finally
-            {
-                if (flag)
-                {
-                    Monitor.Exit(obj);
+                    return null;
                 }
             }
             AssemblyName assemblyName = new AssemblyName(e.Name);
-            Assembly assembly = AssemblyLoader.ReadExistingAssembly(assemblyName);
+            Assembly assembly = ReadExistingAssembly(assemblyName);
             if (assembly != null)
             {
-                result = assembly;
+                return assembly;
             }
-            else
+            assembly = ReadFromEmbeddedResources(assemblyNames, symbolNames, assemblyName);
+            if (assembly == null)
             {
-                assembly = AssemblyLoader.ReadFromEmbeddedResources(AssemblyLoader.assemblyNames, AssemblyLoader.symbolNames, assemblyName);
-                if (assembly == null)
+                lock (nullCacheLock)
                 {
-                    obj = AssemblyLoader.nullCacheLock;
-                    flag = false;
-                    try
-                    {
-                        Monitor.Enter(obj, ref flag);
-                        AssemblyLoader.nullCache[e.Name] = true;
-                    }
-                    finally
-                    {
-                        if (flag)
-                        {
-                            Monitor.Exit(obj);
-                        }
-                    }
-                    // Retargetable names fall back to a normal load by name after the miss is
-                    // cached.
-                    if ((assemblyName.Flags & AssemblyNameFlags.Retargetable) != AssemblyNameFlags.None)
-                    {
-                        assembly = Assembly.Load(assemblyName);
-                    }
+                    nullCache[e.Name] = true;
                 }
-                result = assembly;
+                // Retargetable names fall back to a normal load by name after the miss is
+                // cached.
+                if ((assemblyName.Flags & AssemblyNameFlags.Retargetable) != AssemblyNameFlags.None)
+                {
+                    assembly = Assembly.Load(assemblyName);
+                }
             }
-            return result;
+            return assembly;
         }
     }
 }
