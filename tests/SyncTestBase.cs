@@ -61,7 +61,7 @@ namespace ixvatro.Tests
         protected static SyncItem Run(SyncTask task, string syncPath)
         {
             SyncItem item = task.SubSyncItems.Single(x => x.SyncPath == syncPath);
-            CommandFactory.Build(item, task).Exectue();
+            CommandFactory.Build(item, task).Execute();
             return item;
         }
 

@@ -65,7 +65,7 @@ namespace ixvatro.synclient
 
 
         #region
-        public const string PelrafenSysnRoot = "示例云智能同步盘";
+        public const string PelrafenSyncRoot = "示例云智能同步盘";
         /// <summary>
         /// The personal and enterprise names start with a slash; GroupFolder below does not.
         /// </summary>

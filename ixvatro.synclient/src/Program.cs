@@ -31,7 +31,7 @@ namespace ixvatro.synclient
                 new PelrafenService().Logon((string)config[MyConstants.KeyAccount], (string)config[MyConstants.KeyPassword]);
 
                 string localPath = args.Length > 0 ? args[0]
-                    : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), MyConstants.PelrafenSysnRoot);
+                    : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), MyConstants.PelrafenSyncRoot);
                 Directory.CreateDirectory(localPath);
                 SyncTask task = OpenTask(localPath);
                 var cancel = new CancellationTokenSource();
@@ -89,7 +89,7 @@ namespace ixvatro.synclient
                 .Concat(task.SubSyncItems.Where(x => x.EntityType == EntityType.File)).ToList();
             foreach (SyncItem item in items.TakeWhile(x => !task.CancelToken.IsCancellationRequested))
             {
-                CommandFactory.Build(item, task).Exectue();
+                CommandFactory.Build(item, task).Execute();
                 showMessage($"{item.CmdType} {item.SyncPath} {item.Stage} {item.Message}");
             }
             task.Save();

@@ -30,7 +30,7 @@ namespace ixvatro.synclient.component
         /// <summary>
         /// max size of the single uploading file
         /// </summary>
-        protected static readonly int singleMaxSize = 64 * 1048576; //64M
+        protected static readonly int singleMaxSize = MyConstants.FileUploadSingleMaxSize; //64M
         /// <summary>
         /// task info
         /// </summary>
@@ -84,14 +84,13 @@ namespace ixvatro.synclient.component
 
             // One call creates every missing folder along the relative path under the given parent
             // and returns the resulting folder list.
-            var success = svc.CreateMultiFolderByPath(cloudFolderId, pathName, folderType, true, false);
-            return success.files;
+            return svc.CreateMultiFolderByPath(cloudFolderId, pathName, folderType, true, false).files;
         }
 
         /// <summary>
         /// execute command
         /// </summary>
-        public virtual void Exectue()
+        public virtual void Execute()
         {
             // Only the conflict case is handled here. Returning does not stop an override, so
             // derived commands check Stage afterwards, and a conflicted item never passes their

@@ -70,8 +70,8 @@ namespace ixvatro.synclient.component
             DirectoryInfo localDir = new DirectoryInfo(TaskInfo.LocalPath);
             LiteDatabase db = MyCache.GetLocalDB(TaskInfo);
             #region 扫描本地目录
-            string msg1 = "扫描本地目录";
-            ShowMessage($" {msg1} ...... ");
+            string folderMsg = "扫描本地目录";
+            ShowMessage($" {folderMsg} ...... ");
             Dictionary<string, LocalFolder> folderBufferDict = db.GetCollection<LocalFolder>().FindAll()
                                                                 .ToDictionary(x => x.SyncPath);
             Dictionary<string, LocalFolder> syncFolders = new Dictionary<string, LocalFolder>(folderBufferDict.Count + 3);
@@ -82,7 +82,7 @@ namespace ixvatro.synclient.component
             Queue<DirectoryInfo> queue = new Queue<DirectoryInfo>();
             queue.Enqueue(localDir);
             List<DirectoryInfo> localDirs = new List<DirectoryInfo>();
-            int count1 = 0;
+            int folderCount = 0;
             while (queue.Any())
             {
                 DirectoryInfo parentDir = queue.Dequeue();
@@ -114,8 +114,8 @@ namespace ixvatro.synclient.component
                         localDirs.Add(dir);
                     }
                 }
-                // count1 counts folders taken from the queue, not folders found.
-                ShowProgress(ref count1, msg1);
+                // folderCount counts folders taken from the queue, not folders found.
+                ShowProgress(ref folderCount, folderMsg);
             }
             foreach (string syncPath in folderBufferDict.Keys)
             {
@@ -127,9 +127,9 @@ namespace ixvatro.synclient.component
             #endregion
 
             #region 扫描本地文件
-            string msg2 = "扫描本地文件";
-            ShowMessage($" {msg2} ...... ");
-            int count2 = 0;
+            string fileMsg = "扫描本地文件";
+            ShowMessage($" {fileMsg} ...... ");
+            int fileCount = 0;
             Dictionary<string, LocalFile> fileBufferDict = db.GetCollection<LocalFile>().FindAll()
                                                                 .ToDictionary(x => x.SyncPath);
             Dictionary<string, LocalFile> syncFiles = new Dictionary<string, LocalFile>(fileBufferDict.Count + 3);
@@ -157,7 +157,7 @@ namespace ixvatro.synclient.component
                         };
                     }
                     syncFiles[local.SyncPath] = local;
-                    ShowProgress(ref count2, msg2);
+                    ShowProgress(ref fileCount, fileMsg);
                 }
             }      
             foreach (DirectoryInfo dir in localDirs)
@@ -183,7 +183,7 @@ namespace ixvatro.synclient.component
                             };
                         }
                         syncFiles[local.SyncPath] = local;
-                        ShowProgress(ref count2, msg2);
+                        ShowProgress(ref fileCount, fileMsg);
                     }
                 }
             }
@@ -247,8 +247,8 @@ namespace ixvatro.synclient.component
             Dictionary<string, CloudFile> fileBufferDict = db.GetCollection<CloudFile>().FindAll()
                                                                   .ToDictionary(x => x.SyncPath);
             Dictionary<string, CloudFile> cloudFileDict = new Dictionary<string, CloudFile>(fileBufferDict.Count + 3);
-            string msg1 = "扫描云端文件";
-            ShowMessage($" {msg1} ...... ");
+            string msg = "扫描云端文件";
+            ShowMessage($" {msg} ...... ");
             int listCount = 100;
             // Cursor for paging: the fileId of the last item of the previous page, or 0 for the
             // first request.
@@ -293,7 +293,7 @@ namespace ixvatro.synclient.component
                 // the pages hold 100, 100 and 50, and the cursor moves twice.
                 lastFileId = fileNewDTOList[listCount - 1].fileId;
                 // Counts pages, not percent; see ShowPageNo.
-                ShowPageNo(ref counter, msg1);
+                ShowPageNo(ref counter, msg);
             }
             foreach (string syncPath in fileBufferDict.Keys)
             {
@@ -307,8 +307,8 @@ namespace ixvatro.synclient.component
             Dictionary<string, CloudFolder> folderBufferDict = db.GetCollection<CloudFolder>().FindAll()
                                                                   .ToDictionary(x => x.SyncPath);
             Dictionary<string, CloudFolder> cloudFolderDict = new Dictionary<string, CloudFolder>(folderBufferDict.Count + 3);
-            msg1 = "扫描云端目录";
-            ShowMessage($" {msg1} ...... ");
+            msg = "扫描云端目录";
+            ShowMessage($" {msg} ...... ");
             listCount = 100;
             lastFileId = 0;
             counter = 0;
@@ -345,7 +345,7 @@ namespace ixvatro.synclient.component
                     break;
                 }
                 lastFileId = folderDTOList[listCount - 1].fileId;
-                ShowPageNo(ref counter, msg1);
+                ShowPageNo(ref counter, msg);
             }
             foreach (string syncPath in folderBufferDict.Keys)
             {
@@ -419,8 +419,8 @@ namespace ixvatro.synclient.component
         private List<FileNewDTO> GetSubCloudFolders()
         {
             List<FileNewDTO> cloudFolders = new List<FileNewDTO>();
-            string msg1 = "扫描云端目录";
-            ShowMessage($" {msg1} ...... ");
+            string msg = "扫描云端目录";
+            ShowMessage($" {msg} ...... ");
             int listCount = 100;
             long lastFileId = 0;
             int pageNo = 0;
@@ -444,7 +444,7 @@ namespace ixvatro.synclient.component
                     break;
                 }
                 lastFileId = folderDTOList[listCount - 1].fileId;
-                ShowPageNo(ref pageNo, msg1);
+                ShowPageNo(ref pageNo, msg);
             }
             return cloudFolders;
         }
@@ -468,8 +468,8 @@ namespace ixvatro.synclient.component
         private List<FileNewDTO> GetSubCloudFiles()
         {
             List<FileNewDTO> cloudFiles = new List<FileNewDTO>();
-            string msg1 = "扫描云端文件";
-            ShowMessage($" {msg1} ...... ");
+            string msg = "扫描云端文件";
+            ShowMessage($" {msg} ...... ");
             int listCount = 100;
             long lastFileId = 0;
             int pageNo = 0;
@@ -493,7 +493,7 @@ namespace ixvatro.synclient.component
                     break;
                 }
                 lastFileId = fileNewDTOList[listCount - 1].fileId;
-                ShowPageNo(ref pageNo, msg1);
+                ShowPageNo(ref pageNo, msg);
             }
             return cloudFiles;
         }
@@ -541,14 +541,14 @@ namespace ixvatro.synclient.component
                 // Deepest first, so a folder has received all of its children's totals before it
                 // adds itself to its parent. Example: c at depth 3 holding 5 bytes adds 5 to b,
                 // then b, now including c, adds its whole total to a.
-                foreach (SyncItem parentFolder in subFolders.OrderByDescending(x => x.PathDepth))
+                foreach (SyncItem subFolder in subFolders.OrderByDescending(x => x.PathDepth))
                 {
-                    string syncPath = PathHelper.GetParentSyncPath(parentFolder.SyncPath);
+                    string syncPath = PathHelper.GetParentSyncPath(subFolder.SyncPath);
                     // A folder whose parent is not among SubSyncItems passes nothing up.
-                    if (subFolderDict.TryGetValue(syncPath, out SyncItem folder))
+                    if (subFolderDict.TryGetValue(syncPath, out SyncItem parentFolder))
                     {
-                        folder.Size += parentFolder.Size;
-                        folder.CloudSize += parentFolder.CloudSize;
+                        parentFolder.Size += subFolder.Size;
+                        parentFolder.CloudSize += subFolder.CloudSize;
                     }
                     ShowProgress(ref counter, msg, showPercent);
                 }
@@ -568,9 +568,9 @@ namespace ixvatro.synclient.component
                     // Prefix match on SyncPath. It covers the conflicting folder itself and every
                     // remaining item beneath it, so the cost grows with conflict folders times
                     // items.
-                    foreach (SyncItem file in SubSyncItems.Where(x => x.SyncPath.StartsWith(folder.SyncPath)))
+                    foreach (SyncItem item in SubSyncItems.Where(x => x.SyncPath.StartsWith(folder.SyncPath)))
                     {
-                        file.Stage = ExecStage.Conflict;
+                        item.Stage = ExecStage.Conflict;
                     }
                     ShowProgress(ref counter, msg, showPercent);
                 }

@@ -98,20 +98,20 @@ namespace ixvatro.synclient.component
         public void Save()
         {
             GetLocalDB();
-            CloudFile localFileInCache = cloudFileCol.FindOne(x => x.SyncPath == this.SyncPath);
-            if (localFileInCache == null)
+            CloudFile cloudFileInCache = cloudFileCol.FindOne(x => x.SyncPath == this.SyncPath);
+            if (cloudFileInCache == null)
             {
                 cloudFileCol.Insert(this);
                 return;//Upsert（add or update）插入一个新对象或者重写一个以前附加的状态
             }
 
-            if (localFileInCache.Id == this.Id)
+            if (cloudFileInCache.Id == this.Id)
             {
                 cloudFileCol.Update(this);
             }
             else
             {
-                cloudFileCol.Delete(localFileInCache.Id);
+                cloudFileCol.Delete(cloudFileInCache.Id);
                 cloudFileCol.Insert(this);
             }
         }

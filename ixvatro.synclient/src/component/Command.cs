@@ -86,7 +86,7 @@ namespace ixvatro.synclient.component
 
             return MyCache.GetCloudFolder(pathName);
         }
-        public virtual void Exectue()
+        public virtual void Execute()
         {
             // Conflicting items are only reported and logged. The user must resolve them by hand.
             if (SyncItemInfo.ExeStage == ExecuteStage.Conflict)

@@ -9,11 +9,11 @@ namespace ixvatro.synclient.component
         {
         }
 
-        public override void Exectue()
+        public override void Execute()
         {
             // Called outside the try, so a failure here reaches the caller instead of marking the
             // item Error.
-            base.Exectue();
+            base.Execute();
             try
             {
                 if (SyncData.Stage == ExecStage.New)

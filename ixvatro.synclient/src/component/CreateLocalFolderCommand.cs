@@ -9,11 +9,11 @@ namespace ixvatro.synclient.component
         {
         }
 
-        public override void Exectue()
+        public override void Execute()
         {
             try
             {
-                base.Exectue();
+                base.Execute();
                 // Only items in New run; Start is set first so a repeat call skips the item.
                 if (SyncData.Stage == ExecStage.New)
                 {

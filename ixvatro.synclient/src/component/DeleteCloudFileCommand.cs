@@ -17,12 +17,12 @@ namespace ixvatro.synclient.component
         /// <summary>
         /// execute
         /// </summary>
-        public override void Exectue()
+        public override void Execute()
         {
             try
             {
                 //首先调用base方法进行冲突判断
-                base.Exectue();
+                base.Execute();
                 //如果不是冲突状态
                 if (SyncData.Stage == ExecStage.New)
                 {

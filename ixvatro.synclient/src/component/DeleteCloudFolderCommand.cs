@@ -9,11 +9,11 @@ namespace ixvatro.synclient.component
         {
         }
 
-        public override void Exectue()
+        public override void Execute()
         {
             try
             {
-                base.Exectue();
+                base.Execute();
                 if (SyncData.Stage == ExecStage.New)
                 {
                     SyncData.Stage = ExecStage.Start;

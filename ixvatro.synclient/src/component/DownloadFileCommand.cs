@@ -131,7 +131,7 @@ namespace ixvatro.synclient.component
                                 if (localFile.QMD5 == cloudFile.qmd5)
                                 {
                                     SyncData.Stage = ExecStage.OK;
-                                    // MoveTo throws if the target exists. Exectue moves any
+                                    // MoveTo throws if the target exists. Execute moves any
                                     // existing local file away before the first attempt.
                                     cacheFile.MoveTo(downloadFileName);
                                 }
@@ -168,7 +168,7 @@ namespace ixvatro.synclient.component
                     catch (Exception ex)
                     {
                         // Any failure drops the cache file so a retry starts from offset 0, and
-                        // the exception goes on to Exectue's handlers.
+                        // the exception goes on to Execute's handlers.
                         SyncData.Stage = ExecStage.Error;
                         cacheFile.Delete();
                         throw ex;
@@ -182,11 +182,11 @@ namespace ixvatro.synclient.component
         /// <summary>
         /// 执行命令
         /// </summary>
-        public override void Exectue()
+        public override void Execute()
         {
             try
             {
-                base.Exectue();
+                base.Execute();
                 localFile = SyncData.LocalFileInfo;
                 cloudFile = SyncData.CloudFileInfo;
 

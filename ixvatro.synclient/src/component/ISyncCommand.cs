@@ -9,6 +9,6 @@ namespace ixvatro.synclient.component
         /// UploadFileCommand catches every exception here and reports the outcome through
         /// SyncData.Stage and Message.
         /// </summary>
-        void Exectue();
+        void Execute();
     }
 }

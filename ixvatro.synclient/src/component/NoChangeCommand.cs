@@ -11,7 +11,7 @@ namespace ixvatro.synclient.component
         {
         }
 
-        public override void Exectue()
+        public override void Execute()
         {
             SyncData.Stage = ExecStage.OK;
             // Progress 1 means complete.

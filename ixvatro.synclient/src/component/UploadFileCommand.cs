@@ -27,7 +27,7 @@ namespace ixvatro.synclient.component
         /// </summary>
         private void UploadFile()
         {
-            // Cancellation throws OperationCanceledException, which Exectue records as Error.
+            // Cancellation throws OperationCanceledException, which Execute records as Error.
             // WaitOne blocks here while the task is paused, so no new request starts during a
             // pause.
             if (TaskInfo.CancelToken.IsCancellationRequested)
@@ -35,7 +35,7 @@ namespace ixvatro.synclient.component
                 TaskInfo.CancelToken.ThrowIfCancellationRequested();
             }
             TaskInfo.PauseEvent.WaitOne();
-            // A missing file returns with Stage Error, so the retry loop in Exectue waits and
+            // A missing file returns with Stage Error, so the retry loop in Execute waits and
             // tries again, up to its three attempts.
             if (fileInfo.Exists == false)
             {
@@ -349,7 +349,7 @@ namespace ixvatro.synclient.component
         private void UpdateCloudFileInfo(ixvatro.client.domain.model.dto.FileNewDTO fileDto)
         {
             // Copies the server's result into the cloud record and the sync item. Setting Stage OK
-            // is what ends the retry loop in Exectue. SyncData.Size takes the server's size.
+            // is what ends the retry loop in Execute. SyncData.Size takes the server's size.
             cloudFile.fileId = fileDto.fileId;
             cloudFile.name = fileDto.name;
             cloudFile.version = fileDto.version;
@@ -370,11 +370,11 @@ namespace ixvatro.synclient.component
         /// <summary>
         /// 执行
         /// </summary>
-        public override void Exectue()
+        public override void Execute()
         {
             try
             {
-                base.Exectue();
+                base.Execute();
                 localFile = SyncData.LocalFileInfo;
                 cloudFile = SyncData.CloudFileInfo;
                 // Only New or Start items run. OK, Conflict and Error items are left untouched by
